@@ -10,6 +10,7 @@ public class Level
     public GameObject tower;
     public GameObject spawner;
     public GameObject bulletPrefab;
+    public GameObject enemyPrefab;
     public GameObject neutralBullet;
     public CharaterControl control;
     public BulletVacuum vacuum;
@@ -46,15 +47,15 @@ public class Level
         bullet.PFire = fire;
         Frames(Make("Art", Vector3.zero, bulletPrefab), 1);
 
-        var enemy = Box("Enemy", Vector3.zero, new Vector3(1, 2, 1));
-        enemy.isPrefab = true;
-        enemy.AddComponent<Rigidbody>();
-        var enemyControl = enemy.AddComponent<EnemyControl>();
+        enemyPrefab = Box("Enemy", Vector3.zero, new Vector3(1, 2, 1));
+        enemyPrefab.isPrefab = true;
+        enemyPrefab.AddComponent<Rigidbody>();
+        var enemyControl = enemyPrefab.AddComponent<EnemyControl>();
         enemyControl.bulletPrefab = bulletPrefab;
-        enemyControl.launchPoint = Make("Launch", new Vector3(0.6f, 0, 0), enemy).transform;
-        Health(enemy, false, 2);
-        enemy.AddComponent<DeathListener>().prefab = poof;
-        var enemyArt = Make("Art", Vector3.zero, enemy);
+        enemyControl.launchPoint = Make("Launch", new Vector3(0.6f, 0, 0), enemyPrefab).transform;
+        Health(enemyPrefab, false, 2);
+        enemyPrefab.AddComponent<DeathListener>().prefab = poof;
+        var enemyArt = Make("Art", Vector3.zero, enemyPrefab);
         enemyArt.AddComponent<EnemyAnimator>();
         Frames(enemyArt, 6);
 
@@ -62,7 +63,7 @@ public class Level
         cap.isPrefab = true;
         cap.AddComponent<Animator>();
         var enemyCap = cap.AddComponent<EnemyCap>();
-        enemyCap.prefab = enemy;
+        enemyCap.prefab = enemyPrefab;
         enemyCap.arriveSpeed = 2;
 
         player = Box("Player", new Vector3(0, 1, 0), new Vector3(1, 2, 1));
