@@ -39,7 +39,6 @@ public abstract class GameTest
         enemy.playerTransform = level.player.transform;
         return enemy;
     }
-
 }
 
 // One test a job of the game.
