@@ -109,14 +109,10 @@ namespace UnityEngine
                 body.velocity *= Mathf.Max(0, 1 - body.drag * Time.fixedDeltaTime);
                 var position = body.transform.position + body.velocity * Time.fixedDeltaTime;
                 var own = body.GetComponent<Collider>();
-                foreach (var other in colliders)
+                var half = own == null || own.isTrigger ? 0 : own.size.y * 0.5f;
+                foreach (var other in colliders.Where(c => half > 0 && !c.isTrigger && c.gameObject != body.gameObject))
                 {
-                    if (own == null || own.isTrigger || other.isTrigger || other.gameObject == body.gameObject)
-                    {
-                        continue;
-                    }
                     var top = other.max.y;
-                    var half = own.size.y * 0.5f;
                     var under = new Vector3(position.x, top - 0.001f, position.z);
                     if (position.y >= top && position.y - half < top && other.Holds(under, own.size.x * 0.5f))
                     {
@@ -193,9 +189,8 @@ namespace UnityEngine
                 if (near <= far && near < hitInfo.distance)
                 {
                     var point = origin + direction * near;
-                    var span = collider.max - collider.min;
                     hitInfo.distance = near;
-                    hitInfo.textureCoord = new Vector2((point.x - collider.min.x) / span.x, (point.z - collider.min.z) / span.z);
+                    hitInfo.textureCoord = new Vector2((point.x - collider.min.x) / collider.size.x, (point.z - collider.min.z) / collider.size.z);
                 }
             }
             return hitInfo.distance < float.PositiveInfinity;
