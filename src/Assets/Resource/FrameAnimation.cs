@@ -43,7 +43,7 @@ public class FrameAnimation : MonoBehaviour
 
     void DoFrame() {
         mater.SetTextureScale("_MainTex", new Vector2(1.0f/ framesTotal, 1));
-        mater.SetTextureOffset("_MainTex", new Vector2((float)currentFrame * 1.0f / framesTotal, 0));
+        mater.SetTextureOffset("_MainTex", new Vector2(currentFrame * 1.0f / framesTotal, 0));
         if (!running) {
             return;
         }

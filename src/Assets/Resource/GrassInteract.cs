@@ -40,7 +40,7 @@ public class GrassInteract : MonoBehaviour
     // Start is called before the first frame update
     void Start()
     {
-        cam = Camera.main.GetComponent<Camera>();
+        cam = Camera.main;
     }
 
     public void TryGrowGrass(GameObject from, bool isErase = false, float size = 0.5f, float extraLen = 0) {

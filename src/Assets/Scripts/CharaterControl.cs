@@ -126,11 +126,9 @@ public class CharaterControl : MonoBehaviour
     
     private void FixedUpdate() {
 
-        var trans = GetComponent<Transform>();
-
-        var scale = trans.localScale;
+        var scale = transform.localScale;
         scale.x = Mathf.Abs(_targetAngle) < Mathf.PI/2 ? 1 : -1;
-        trans.localScale = scale;
+        transform.localScale = scale;
         
         var particleRotation = Quaternion.AngleAxis(_targetAngle * Mathf.Rad2Deg + 90f, Vector3.up);
         particle.transform.rotation = particleRotation;
