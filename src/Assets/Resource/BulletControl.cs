@@ -33,14 +33,14 @@ public class BulletControl : MonoBehaviour
     }
 
 
-    public void setPlayer(bool fg)
+    public void setPlayer(bool isPlayer)
     {
         if (_animation != null) 
         {
-            if (!fg) _animation.gotoAndStop(0);
-            if (fg) _animation.gotoAndPlay(0);
+            if (!isPlayer) _animation.gotoAndStop(0);
+            if (isPlayer) _animation.gotoAndPlay(0);
         }
-        _isPlayer = fg;
+        _isPlayer = isPlayer;
     }
     public bool isPlayer()
     {

@@ -3,7 +3,7 @@ using UnityEngine;
 public class EnemyAnimator : MonoBehaviour
 {
     private FrameAnimation _animation;
-    private float _oringinXScale;
+    private float _originalXScale;
     private enum Status
     {
         walk,
@@ -35,14 +35,14 @@ public class EnemyAnimator : MonoBehaviour
     public void SetDirection(bool isRight)
     {
         var s = transform.localScale;
-        s.x = isRight ? _oringinXScale : -_oringinXScale;
+        s.x = isRight ? _originalXScale : -_originalXScale;
         transform.localScale = s;
     }
     // Start is called before the first frame update
     void Start()
     {
         _animation = GetComponent<FrameAnimation>();
-        _oringinXScale = transform.localScale.x;
+        _originalXScale = transform.localScale.x;
         _status = Status.idel;
     }
 

@@ -16,7 +16,7 @@ public class FrameAnimation : MonoBehaviour
         set { _frameRate = value; CancelInvoke("DoFrame"); InvokeRepeating("DoFrame", 0, 1.0f / _frameRate); }
     }
 
-    Material mater;
+    Material _material;
     public void gotoAndStop(int i) { 
         currentFrame = i;
         running = false;
@@ -31,7 +31,7 @@ public class FrameAnimation : MonoBehaviour
     // Start is called before the first frame update
     void Start()
     {
-        mater = GetComponent<MeshRenderer>().material;
+        _material = GetComponent<MeshRenderer>().material;
         FrameRate = initFrameRate;
     }
 
@@ -42,8 +42,8 @@ public class FrameAnimation : MonoBehaviour
     }
 
     void DoFrame() {
-        mater.SetTextureScale("_MainTex", new Vector2(1.0f/ framesTotal, 1));
-        mater.SetTextureOffset("_MainTex", new Vector2(currentFrame * 1.0f / framesTotal, 0));
+        _material.SetTextureScale("_MainTex", new Vector2(1.0f/ framesTotal, 1));
+        _material.SetTextureOffset("_MainTex", new Vector2(currentFrame * 1.0f / framesTotal, 0));
         if (!running) {
             return;
         }

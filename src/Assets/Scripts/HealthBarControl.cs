@@ -36,10 +36,10 @@ public class HealthBarControl : MonoBehaviour
     {
         for (var i = newLife; i < _heartList.Count; i++)
         {
-            var hcrl = _heartList[i].GetComponent<HeartControl>();
-            if (hcrl != null)
+            var heartControl = _heartList[i].GetComponent<HeartControl>();
+            if (heartControl != null)
             {
-                hcrl.Hurt();
+                heartControl.Hurt();
             }
         }
     }

@@ -8,7 +8,7 @@ public class TextDisplay : MonoBehaviour
     private string _textBuff = "";
     
     [NonSerialized]public float charTimeInterval = 0.1f;
-    [NonSerialized]public string separater = "//";
+    [NonSerialized]public string separator = "//";
     [NonSerialized]public bool playAtStart = true;
 
     public string text;
@@ -97,17 +97,17 @@ public class TextDisplay : MonoBehaviour
     {
         if (_isPaused)
         {
-            if (_currentPos + separater.Length >= text.Length)
+            if (_currentPos + separator.Length >= text.Length)
             {
                 End();
                 return;
             }
-            _currentPos += separater.Length;
+            _currentPos += separator.Length;
             Unpause();
             return;
         }
 
-        int nextPos = text.IndexOf(separater, _currentPos, StringComparison.CurrentCulture);
+        int nextPos = text.IndexOf(separator, _currentPos, StringComparison.CurrentCulture);
         if (nextPos == -1)
         {
             nextPos = text.Length;
@@ -129,7 +129,7 @@ public class TextDisplay : MonoBehaviour
             return;
         }
 
-        if (_currentPos >= text.Length || text.IndexOf(separater, _currentPos, StringComparison.CurrentCulture) == _currentPos)
+        if (_currentPos >= text.Length || text.IndexOf(separator, _currentPos, StringComparison.CurrentCulture) == _currentPos)
         {
             Pause();
             return;
